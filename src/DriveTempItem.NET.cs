@@ -1,0 +1,7 @@
+namespace BoostPC
+{
+    /// <summary>
+    /// Drive name with its temperature in degrees Celsius.
+    /// </summary>
+    public sealed record DriveTempItem(string Name, double TempC);
+}
