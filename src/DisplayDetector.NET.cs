@@ -72,9 +72,9 @@ namespace BoostPC
                     return null;
 
                 var hz = mode.dmDisplayFrequency;
-                // A frequency of 0 or 1 means hardware default, not a real rate, so only positive
-                // values are returned.
-                return hz > 0 ? (int?)hz : null;
+                // A frequency of 0 or 1 means hardware default, not a real rate, so only values
+                // above 1 are returned.
+                return hz > 1 ? (int?)hz : null;
             }
             catch
             {
