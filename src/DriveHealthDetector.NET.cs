@@ -23,8 +23,10 @@ namespace BoostPC
                 };
 
                 bool any = false;
-                foreach (ManagementObject o in s.Get())
+                using var results = s.Get();
+                foreach (ManagementObject o in results)
                 {
+                    using var _ = o;
                     any = true;
                     // A missing or non-bool PredictFailure value counts as healthy.
                     if (o["PredictFailure"] is bool b && b)

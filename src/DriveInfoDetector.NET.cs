@@ -37,8 +37,10 @@ namespace BoostPC
                     Options = new EnumerationOptions { ReturnImmediately = true, Timeout = TimeSpan.FromSeconds(2) }
                 };
 
-                foreach (ManagementObject d in s.Get())
+                using var results = s.Get();
+                foreach (ManagementObject d in results)
                 {
+                    using var _ = d;
                     string model = (d["Model"] as string)?.Trim();
                     string iface = (d["InterfaceType"] as string)?.Trim();
                     string media = (d["MediaType"] as string)?.Trim();

@@ -72,8 +72,10 @@ namespace BoostPC
             try
             {
                 using var s = new ManagementObjectSearcher("SELECT DeviceLocator, Capacity, ConfiguredClockSpeed FROM Win32_PhysicalMemory");
-                foreach (ManagementObject o in s.Get())
+                using var results = s.Get();
+                foreach (ManagementObject o in results)
                 {
+                    using var _ = o;
                     var loc = o["DeviceLocator"] as string;
                     // A module with an unreadable capacity is still listed, with 0 bytes.
                     var cap = TryToULong(o["Capacity"]);
@@ -90,8 +92,10 @@ namespace BoostPC
             try
             {
                 using var s = new ManagementObjectSearcher(query);
-                foreach (ManagementObject o in s.Get())
+                using var results = s.Get();
+                foreach (ManagementObject o in results)
                 {
+                    using var _ = o;
                     var parts = new List<string>();
                     foreach (var p in properties)
                     {
@@ -113,8 +117,10 @@ namespace BoostPC
             try
             {
                 using var s = new ManagementObjectSearcher(query);
-                foreach (ManagementObject o in s.Get())
+                using var results = s.Get();
+                foreach (ManagementObject o in results)
                 {
+                    using var _ = o;
                     var v = TryToUInt(o[property]);
                     // Unlike the string query, this goes on to the next instance when the value is
                     // missing.
@@ -130,8 +136,10 @@ namespace BoostPC
             try
             {
                 using var s = new ManagementObjectSearcher(query);
-                foreach (ManagementObject o in s.Get())
+                using var results = s.Get();
+                foreach (ManagementObject o in results)
                 {
+                    using var _ = o;
                     var v = TryToULong(o[property]);
                     // A zero value is treated as missing, so the next instance is tried and an
                     // all-zero result becomes null.

@@ -31,13 +31,23 @@ namespace System.Management
         internal string QueryString { get; }
     }
 
-    public class ManagementObject
+    public class ManagementObject : IDisposable
     {
         private readonly Dictionary<string, object?> _properties;
         internal ManagementObject(Dictionary<string, object?> properties) => _properties = properties;
 
         /// <summary>A property that the query did not ask for throws, as WMI does.</summary>
         public object? this[string propertyName] => _properties[propertyName];
+
+        public void Dispose() { }
+    }
+
+    /// <summary>The instances that a query returned.</summary>
+    public class ManagementObjectCollection : List<ManagementObject>, IDisposable
+    {
+        internal ManagementObjectCollection(IEnumerable<ManagementObject> objects) : base(objects) { }
+
+        public void Dispose() { }
     }
 
     public class ManagementObjectSearcher : IDisposable
@@ -59,15 +69,14 @@ namespace System.Management
         /// "SELECT a, b FROM Class" yields the class's instances with those properties; a namespace
         /// or class that the file lacks throws, as WMI does for an invalid class.
         /// </summary>
-        public IEnumerable<ManagementObject> Get()
+        public ManagementObjectCollection Get()
         {
             var m = Regex.Match(_query.QueryString, @"^\s*SELECT\s+(.+?)\s+FROM\s+(\w+)\s*$", RegexOptions.IgnoreCase);
             var names = m.Groups[1].Value.Split(',', StringSplitOptions.TrimEntries);
             var instances = Machine.Find("wmi", _scope.Path, m.Groups[2].Value)
                             ?? throw new InvalidOperationException($"Invalid class {m.Groups[2].Value} in {_scope.Path}");
-            return instances.EnumerateArray()
-                .Select(o => new ManagementObject(names.ToDictionary(n => n, n => Machine.Value(Machine.Child(o, n)), StringComparer.OrdinalIgnoreCase)))
-                .ToList();
+            return new ManagementObjectCollection(instances.EnumerateArray()
+                .Select(o => new ManagementObject(names.ToDictionary(n => n, n => Machine.Value(Machine.Child(o, n)), StringComparer.OrdinalIgnoreCase))));
         }
 
         public void Dispose() { }
