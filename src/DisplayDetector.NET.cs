@@ -74,7 +74,7 @@ namespace BoostPC
                 var hz = mode.dmDisplayFrequency;
                 // A frequency of 0 or 1 means hardware default, not a real rate, so only values
                 // above 1 are returned.
-                return hz > 1 ? (int?)hz : null;
+                return hz > 1 ? hz : null;
             }
             catch
             {

@@ -55,7 +55,7 @@ namespace BoostPC
                     string tipo = GuessType(model, media);
                     string sizeStr = sizeBytes > 0 ? FormatBytes(sizeBytes) : "N/D";
                     string name = string.IsNullOrWhiteSpace(model) ? "Drive" : model;
-                    string details = $"{tipo ?? ""}" +
+                    string details = tipo +
                                      (string.IsNullOrWhiteSpace(iface) ? "" : $" · {iface}") +
                                      $" · {sizeStr} · {estadoHealth}";
                     lista.Add(new DriveInfoItem(name, details));

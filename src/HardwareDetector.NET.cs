@@ -22,8 +22,8 @@ namespace BoostPC
             var cpuManufacturer = QueryFirstString("SELECT Manufacturer FROM Win32_Processor", "Manufacturer") ?? "";
             // Only the first processor instance is read, so on multi-socket machines the cores and
             // threads of one socket are reported.
-            var cpuCores = (uint)(QueryFirstUInt("SELECT NumberOfCores FROM Win32_Processor", "NumberOfCores") ?? 0);
-            var cpuThreads = (uint)(QueryFirstUInt("SELECT NumberOfLogicalProcessors FROM Win32_Processor", "NumberOfLogicalProcessors") ?? 0);
+            var cpuCores = QueryFirstUInt("SELECT NumberOfCores FROM Win32_Processor", "NumberOfCores") ?? 0;
+            var cpuThreads = QueryFirstUInt("SELECT NumberOfLogicalProcessors FROM Win32_Processor", "NumberOfLogicalProcessors") ?? 0;
 
             // GPU
             var gpuName = QueryFirstString("SELECT Name FROM Win32_VideoController", "Name") ?? "GPU";
@@ -100,7 +100,7 @@ namespace BoostPC
                     foreach (var p in properties)
                     {
                         var v = o[p] as string;
-                        if (!string.IsNullOrWhiteSpace(v)) parts.Add(v!.Trim());
+                        if (!string.IsNullOrWhiteSpace(v)) parts.Add(v.Trim());
                     }
                     // Only the first WMI instance counts; if all its properties are blank the
                     // result is null and later instances are not tried.
